@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace NorleNix {
     public partial class BandeirasPadrao {
 
@@ -9,6 +11,24 @@ namespace NorleNix {
             /// </summary>
             public static BandeiraPadraoConst RetornarBandeiraPadrao(int _codigo) {
                 return RetornarLista().Find(p => p.CodigoInt == _codigo);
+            }
+
+            /// <summary>
+            /// Bandeiras da tabela de códigos do Sitef (campo 132). Sem tipo documentado, o Tipo
+            /// fica nulo.
+            /// </summary>
+            public static List<BandeiraPadraoConst> RetornarLista() {
+                return new List<BandeiraPadraoConst> {
+                    new BandeiraPadraoConst { Codigo = "00000", Tipo = null, Nome = "OUTRA, NAO DEFINIDA" },
+                    new BandeiraPadraoConst { Codigo = "00001", Tipo = "Cd", Nome = "VISA" },
+                    new BandeiraPadraoConst { Codigo = "00002", Tipo = "Cd", Nome = "MASTERCARD" },
+                    new BandeiraPadraoConst { Codigo = "00004", Tipo = "Cd", Nome = "AMERICAN EXPRESS" },
+                    new BandeiraPadraoConst { Codigo = "00011", Tipo = "Cd", Nome = "JCB" },
+                    new BandeiraPadraoConst { Codigo = "10014", Tipo = null, Nome = "DISCOVERY" },
+                    new BandeiraPadraoConst { Codigo = "20001", Tipo = "Cb", Nome = "MAESTRO" },
+                    new BandeiraPadraoConst { Codigo = "20002", Tipo = "Cb", Nome = "VISA ELECTRON" },
+                    new BandeiraPadraoConst { Codigo = "20137", Tipo = "Cb", Nome = "TELENET" }
+                };
             }
 
         }

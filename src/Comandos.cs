@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Drawing;
 using QRCode = MessagingToolkit.QRCode.Codec.QRCodeEncoder;
-using ClasseLog;
+using static NorleNix.ClasseLog;
 using System.IO;
 
 namespace NorleNix
@@ -1960,5 +1960,16 @@ namespace NorleNix
             return await Task.FromResult(sRetorno);
         }
 
+    }
+
+    /// <summary>
+    /// Draws the text that Sitef sends with commands 50 and 52 as a QR code in the form's QR box.
+    /// </summary>
+    public class GeraQRCode
+    {
+        public static void QrcodeImage(string texto)
+        {
+            NorleNix.PictureQrcode.Image = new QRCode().Encode(texto);
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using MessagingToolkit.QRCode.Codec.Data;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -266,13 +265,13 @@ namespace NorleNix
                             // form is minimised and hidden, and focus is handed back to the
                             // point-of-sale screen.
                             Taskbar.Show();
-                            this.Visible = false;
+                            this.Invoke(new Action(() => this.Visible = false));
                             ShowInTaskbar = false;
                             WindowState = FormWindowState.Minimized;
                             LBMensagem.Text = "";
                             LBMenu.Text = "";
                             ClasseLog.RegistraLogTEF.Log("TRANSACAO FINALIZADA", "NorleNix");
-                            this.Hide();
+                            this.Invoke(new Action(this.Hide));
                             FocoPDV();
                         }
                         else
@@ -294,13 +293,13 @@ namespace NorleNix
                             File.Move(ArqRetInt, Path.ChangeExtension(ArqRetInt, ".txt"));
 
                             Taskbar.Show();
-                            this.Visible = false;
+                            this.Invoke(new Action(() => this.Visible = false));
                             ShowInTaskbar = false;
                             WindowState = FormWindowState.Minimized;
                             LBMensagem.Text = "";
                             LBMenu.Text = "";
                             ClasseLog.RegistraLogTEF.Log("TRANSACAO FINALIZADA", "NorleNix");
-                            this.Hide();
+                            this.Invoke(new Action(this.Hide));
                             FocoPDV();
                         }
                     }
@@ -331,7 +330,7 @@ namespace NorleNix
 
                     Taskbar.Show();
                     ClasseLog.RegistraLogTEF.Log("TRANSACAO FINALIZADA", "NorleNix");
-                    this.Hide();
+                    this.Invoke(new Action(this.Hide));
                     FocoPDV();
                 }
                 // The request folder is cleared only after the response exists. A failure before
@@ -357,9 +356,9 @@ namespace NorleNix
                 FileInfo[] arrs = di.GetFiles();
                 foreach (FileInfo fr in arrs)
                 {
-                    if (File.Exists(dirPath + fr))
+                    if (File.Exists(dirPath + fr.Name))
                     {
-                        File.Delete(dirPath + fr);
+                        File.Delete(dirPath + fr.Name);
                     }
                 }
             }
@@ -376,9 +375,9 @@ namespace NorleNix
                 FileInfo[] arrs = di.GetFiles();
                 foreach (FileInfo fr in arrs)
                 {
-                    if (File.Exists(dirPath + fr))
+                    if (File.Exists(dirPath + fr.Name))
                     {
-                        File.Delete(dirPath + fr);
+                        File.Delete(dirPath + fr.Name);
                     }
                 }
             }
@@ -410,7 +409,7 @@ namespace NorleNix
                         string arq = PastaEntrada + @"IntPos.dat";
                         if (!File.Exists(arq))
                         {
-                            File.Move(PastaEntrada + arqs.ToString(), arq);
+                            File.Move(PastaEntrada + arqs.Name, arq);
                             string name_arq = System.IO.Path.GetFileName(arq);
                             if (!string.IsNullOrEmpty(arq))
                             {
