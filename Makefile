@@ -18,6 +18,6 @@ run: $(STUBS)
 	cp src/Parameters/*.xml "$(PARAMETROS)/"
 	sed -i -e 's|tipo="[0-9]*"|tipo="$(TIPO)"|' -e 's|req="[^"]*"|req="$(RUN)/req"|' \
 		-e 's|resp="[^"]*"|resp="$(RUN)/resp"|' -e 's|logs="[^"]*"|logs="$(RUN)/logs"|' "$(PARAMETROS)/tef.xml"
-	cd $(RUN) && MONO_IOMAP=all xvfb-run -a -s "-screen 0 1024x768x24" mono NorleNix.exe
+	cd $(RUN) && MONO_IOMAP=all xvfb-run -a -s "-screen 0 1024x768x24 -ac" mono NorleNix.exe
 
 .PHONY: test run

@@ -1327,6 +1327,9 @@ namespace NorleNix
                                     RegistraLogFluxo.Log(iRetorno.ToString() + "|" + continuafluxo.ToString() + "|FORA DO FLUXO", "NorleNix_Fluxo");
                                     ultComandoForaFluxo = 0;
                                 }
+                                // Under Mono the form's text boxes are not safe to read while the form's
+                                // thread writes them, so the wait for the operator reads them at intervals.
+                                await Task.Delay(50);
                             }
                         } while (iRetorno == 10000);
                         RegistraLogFluxo.Log(iRetorno.ToString() + "|" + continuafluxo.ToString() + "|FIM FLUXO TRANSACAO", "NorleNix_Fluxo");
@@ -1932,6 +1935,10 @@ namespace NorleNix
                                     }
                                 }
                             }
+                            // Under Mono the form's text boxes are not safe to read while the form's
+                            // thread writes them, so the wait for the operator reads them at intervals.
+                            if (!continuafluxo)
+                                await Task.Delay(50);
                         }
                         while (Convert.ToInt32(Resultado.ToString().Substring(0, 2)) == 99);
 

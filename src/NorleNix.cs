@@ -452,7 +452,7 @@ namespace NorleNix
                                                 ClasseLog.RegistraLogTEF.Log("TRANSACAO DE VENDA", "NorleNix");
                                                 ClasseLog.RegistraLogTEF.Log(DadosTransac, "NorleNix");
                                                 Taskbar.Hide();
-                                                this.Visible = true;
+                                                this.Invoke(new Action(() => this.Visible = true));
                                                 ShowInTaskbar = false;
                                                 WindowState = FormWindowState.Normal;
                                                 TransacaoTEF(TipoTEF);
@@ -462,7 +462,7 @@ namespace NorleNix
                                                 ClasseLog.RegistraLogTEF.Log("TRANSACAO DE CANCELAMENTO", "NorleNix");
                                                 ClasseLog.RegistraLogTEF.Log(DadosTransac, "NorleNix");
                                                 Taskbar.Hide();
-                                                this.Visible = true;
+                                                this.Invoke(new Action(() => this.Visible = true));
                                                 ShowInTaskbar = false;
                                                 WindowState = FormWindowState.Normal;
                                                 TransacaoTEF(TipoTEF);
@@ -472,7 +472,7 @@ namespace NorleNix
                                                 ClasseLog.RegistraLogTEF.Log("TRANSACAO GERENCIAL", "NorleNix");
                                                 ClasseLog.RegistraLogTEF.Log(DadosTransac, "NorleNix");
                                                 Taskbar.Hide();
-                                                this.Visible = true;
+                                                this.Invoke(new Action(() => this.Visible = true));
                                                 ShowInTaskbar = false;
                                                 WindowState = FormWindowState.Normal;
                                                 TransacaoTEF(TipoTEF);

@@ -199,7 +199,7 @@ void continuaTransacaoCTF(char *resultado, char *comando, char *num_sc, char *p_
         passo = CONFIRMA;
         break;
     case CONFIRMA:
-        snprintf(texto, sizeof texto, "CONFIRMA O VALOR DE %s?;1:CONFIRMA", valor);
+        snprintf(texto, sizeof texto, "CONFIRMA O VALOR DE %s?", valor);
         envia(comando, num_sc, p_sc, tam_sc, "04", 0, texto);
         break;
     case DIGITOS:
@@ -217,8 +217,8 @@ void continuaTransacaoCTF(char *resultado, char *comando, char *num_sc, char *p_
         case 7006: copia(texto, dataHora, sizeof texto); break;
         case 7011: copia(texto, strcmp(tipoCartao(), "CREDITO") == 0 ? "MASTERCARD" : "MAESTRO", sizeof texto); break;
         default:
-            snprintf(texto, sizeof texto, "COMPROVANTE %s - VIA %s - %s VALOR %s - CARTAO ************%s - DOC %s - DATA %.2s/%.2s/%.4s %.2s:%.2s - NSU %s - TERMINAL %s",
-                     numeros[campoAtual] == 7302 ? "CLIENTE" : "ESTABELECIMENTO", numeros[campoAtual] == 7302 ? "CLIENTE" : "LOJA",
+            snprintf(texto, sizeof texto, "COMPROVANTE VIA %s - %s VALOR %s - CARTAO ************%s - DOC %s - DATA %.2s/%.2s/%.4s %.2s:%.2s - NSU %s - TERMINAL %s",
+                     numeros[campoAtual] == 7302 ? "CLIENTE" : "ESTABELECIMENTO",
                      tipoCartao(), valor, finais, documento, dataHora, dataHora + 2, dataHora + 4, dataHora + 8,
                      dataHora + 10, nsu, terminalCTF);
         }
