@@ -14,8 +14,8 @@ namespace NorleNix {
             }
 
             /// <summary>
-            /// Bandeiras da tabela de códigos do Sitef (campo 132). Sem tipo documentado, o Tipo
-            /// fica nulo.
+            /// The card brands of the Sitef code table (field 132). Where the table gives no Cd, Cb
+            /// or Ct kind, Tipo is null.
             /// </summary>
             public static List<BandeiraPadraoConst> RetornarLista() {
                 return new List<BandeiraPadraoConst> {

@@ -21,6 +21,7 @@ namespace NorleNix.Tests
         public readonly string Req;
         public readonly string Resp;
         public NorleNix Tela;
+        public static readonly string Data = DateTime.Now.ToString("yyyyMMdd");
         private readonly string parametros;
 
         public Programa()

@@ -11,7 +11,6 @@ namespace NorleNix.Tests
     public class RegrasTests
     {
         private readonly Programa p;
-        private static readonly string Data = DateTime.Now.ToString("yyyyMMdd");
 
         public RegrasTests(Programa programa)
         {
@@ -83,7 +82,7 @@ namespace NorleNix.Tests
         public async Task CancelamentoPedeOCodigoDoSupervisorEOperadorEncerra()
         {
             p.Inicia("4");
-            p.Pedido("x|2|200|12,34|000301|" + Data + "|103000|OP1|[]");
+            p.Pedido("x|2|200|12,34|000301|" + Programa.Data + "|103000|OP1|[]");
             Assert.Equal("|10000|Deve ser chamada a rotina de continuidade do processo.|", await Comandos.IniciaTransacaoTEF());
             Task<string> fluxo = Comandos.ContinuaTransacaoTEF();
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o codigo do supervisor");
@@ -107,7 +106,7 @@ namespace NorleNix.Tests
         public async Task VoltarRepeteAPerguntaAnterior()
         {
             p.Inicia("4");
-            p.Pedido("x|1|3|12,34|000302|" + Data + "|103000|OP1|[]");
+            p.Pedido("x|1|3|12,34|000302|" + Programa.Data + "|103000|OP1|[]");
             Assert.StartsWith("|10000|", await Comandos.IniciaTransacaoTEF());
             Task<string> fluxo = Comandos.ContinuaTransacaoTEF();
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o numero de parcelas");

@@ -14,7 +14,6 @@ namespace NorleNix.Tests
     public class TrabalhosTests
     {
         private readonly Programa p;
-        private static readonly string Data = DateTime.Now.ToString("yyyyMMdd");
 
         public TrabalhosTests(Programa programa)
         {
@@ -65,12 +64,12 @@ namespace NorleNix.Tests
         {
             p.Inicia("4");
             int inicio = p.Log().Length;
-            Requisicao("confirma.txt", "x|3|1|12,34|000201|" + Data + "|103000|OP1|[]");
+            Requisicao("confirma.txt", "x|3|1|12,34|000201|" + Programa.Data + "|103000|OP1|[]");
             Programa.Espera(() => p.Log().Substring(inicio).Contains("|RETORNO TRANSACAO TEF: 0 - RETORNO FINALIZACAO|") && Directory.GetFiles(p.Req).Length == 0);
             Assert.Contains("|TRANSACAO DE CONFIRMACAO/ESTORNO|", p.Log().Substring(inicio));
 
             inicio = p.Log().Length;
-            Requisicao("desconhecido.ini", "x|9|1|12,34|000202|" + Data + "|103000|OP1|[]");
+            Requisicao("desconhecido.ini", "x|9|1|12,34|000202|" + Programa.Data + "|103000|OP1|[]");
             Programa.Espera(() => p.Log().Substring(inicio).Contains("|TRANSACAO NAO IDENTIFICADA|") && Directory.GetFiles(p.Req).Length == 0);
 
             inicio = p.Log().Length;
@@ -82,7 +81,7 @@ namespace NorleNix.Tests
         public void VendaSitefGravaCamposEComprovantes()
         {
             p.Inicia("4");
-            Requisicao("venda.txt", "x|1|0|12,34|000123|" + Data + "|103000|OP1|[]");
+            Requisicao("venda.txt", "x|1|0|12,34|000123|" + Programa.Data + "|103000|OP1|[]");
             Programa.Espera(() => NorleNix.MenuOperador.Text.StartsWith("1:Cartao de Debito\n2:Cartao de Credito"));
             p.NaTela(() => NorleNix.ComandoOperador.Text = "2");
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o numero de parcelas");
@@ -109,7 +108,7 @@ namespace NorleNix.Tests
         public void VendaAuttarGravaTipoDoCartaoEComprovantes()
         {
             p.Inicia("5");
-            Requisicao("venda.txt", "x|1|112|12,34|000123|" + Data + "|103000|OP1|[]|1");
+            Requisicao("venda.txt", "x|1|112|12,34|000123|" + Programa.Data + "|103000|OP1|[]|1");
             Programa.Espera(() => p.Texto(NorleNix.CampoDLL) == "04");
             p.Digita("1");
             Programa.Espera(() => p.Texto(NorleNix.CampoDLL) == "05");
@@ -131,11 +130,11 @@ namespace NorleNix.Tests
         public async Task ConfirmacaoFinalizaNosDoisTefs()
         {
             p.Inicia("4");
-            p.Pedido("x|3|1|12,34|000123|" + Data + "|103000|OP1|[]");
+            p.Pedido("x|3|1|12,34|000123|" + Programa.Data + "|103000|OP1|[]");
             Assert.Equal("|0|RETORNO FINALIZACAO|", await Comandos.IniciaTransacaoTEF());
 
             p.Inicia("5");
-            p.Pedido("x|3|1|12,34|000123|" + Data + "|103000|OP1|[]|1");
+            p.Pedido("x|3|1|12,34|000123|" + Programa.Data + "|103000|OP1|[]|1");
             Assert.Equal("|0|Execução bem-sucedida da função.|", await Comandos.IniciaTransacaoTEF());
             p.Limpa();
         }
@@ -173,7 +172,7 @@ namespace NorleNix.Tests
         public void CarteiraDigitalMostraQrCode()
         {
             p.Inicia("4");
-            Requisicao("carteira.txt", "x|1|122|12,34|000123|" + Data + "|103000|OP1|[]");
+            Requisicao("carteira.txt", "x|1|122|12,34|000123|" + Programa.Data + "|103000|OP1|[]");
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Confirma a transacao no valor de 12,34?");
             p.Digita("0");
             Programa.Espera(() => p.NaTela(() => NorleNix.PictureQrcode.Visible && NorleNix.PictureQrcode.Image != null));
