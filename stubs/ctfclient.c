@@ -16,7 +16,7 @@ static int inicializado;
 static char terminalCTF[16];
 
 static int emTransacao, primeiraChamada, passo, campoAtual;
-static char operacaoCTF[8], valorCTF[16], documento[24], dataCliente[16], finais[8];
+static char operacaoCTF[8], valorCTF[16], documento[24], dataCliente[16], finais[16];
 static char dataHora[16], nsu[16];
 
 static void copia(char *dest, const char *orig, size_t tam)
