@@ -67,7 +67,13 @@ namespace NorleNix.Tests
             diretorios.SetAttribute("req", Req);
             diretorios.SetAttribute("resp", Resp);
             diretorios.SetAttribute("logs", Path.Combine(Pasta, "logs"));
-            tef.Save(Path.Combine(parametros, "tef.xml"));
+            // Replaced in one step, since the running program reads it on every pass.
+            string arquivo = Path.Combine(parametros, "tef.xml");
+            tef.Save(arquivo + ".novo");
+            if (File.Exists(arquivo))
+                File.Replace(arquivo + ".novo", arquivo, null);
+            else
+                File.Move(arquivo + ".novo", arquivo);
         }
 
         /// <summary>

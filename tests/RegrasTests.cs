@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -108,11 +109,15 @@ namespace NorleNix.Tests
             p.Inicia("4");
             p.Pedido("x|1|3|12,34|000302|" + Programa.Data + "|103000|OP1|[]");
             Assert.StartsWith("|10000|", await Comandos.IniciaTransacaoTEF());
+            int inicio = p.Log("NorleNix_Fluxo").Length;
             Task<string> fluxo = Comandos.ContinuaTransacaoTEF();
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o numero de parcelas");
             p.Digita("2");
-            Programa.Espera(() => NorleNix.MensagemOperador.Text == "Confirma a transacao no valor de 12,34?");
 
+            // A back request is dropped while the flow still handles the command, so the operator
+            // goes back once the flow waits for the answer (its second pause).
+            Programa.Espera(() => Regex.Matches(p.Log("NorleNix_Fluxo").Substring(inicio), @"\|FORA DO FLUXO\|").Count == 2);
+            Assert.Equal("Confirma a transacao no valor de 12,34?", NorleNix.MensagemOperador.Text);
             p.Tecla(' ');
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o numero de parcelas");
             p.Digita("1");

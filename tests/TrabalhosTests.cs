@@ -27,7 +27,8 @@ namespace NorleNix.Tests
 
         private void Requisicao(string nome, string linha)
         {
-            File.WriteAllText(Path.Combine(p.Req, nome), linha + Environment.NewLine);
+            File.WriteAllText(Path.Combine(p.Req, nome + ".tmp"), linha + Environment.NewLine);
+            File.Move(Path.Combine(p.Req, nome + ".tmp"), Path.Combine(p.Req, nome));
         }
 
         private string[] EsperaResposta()
