@@ -1327,8 +1327,8 @@ namespace NorleNix
                                     RegistraLogFluxo.Log(iRetorno.ToString() + "|" + continuafluxo.ToString() + "|FORA DO FLUXO", "NorleNix_Fluxo");
                                     ultComandoForaFluxo = 0;
                                 }
-                                // Under Mono the form's text boxes are not safe to read while the form's
-                                // thread writes them, so the wait for the operator reads them at intervals.
+                                // The flow runs on the form's thread, so the wait for the operator
+                                // pauses between passes for the form to take the keys.
                                 await Task.Delay(50);
                             }
                         } while (iRetorno == 10000);
@@ -1935,8 +1935,8 @@ namespace NorleNix
                                     }
                                 }
                             }
-                            // Under Mono the form's text boxes are not safe to read while the form's
-                            // thread writes them, so the wait for the operator reads them at intervals.
+                            // The flow runs on the form's thread, so the wait for the operator
+                            // pauses between passes for the form to take the keys.
                             if (!continuafluxo)
                                 await Task.Delay(50);
                         }

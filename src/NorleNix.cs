@@ -265,13 +265,13 @@ namespace NorleNix
                             // form is minimised and hidden, and focus is handed back to the
                             // point-of-sale screen.
                             Taskbar.Show();
-                            this.Invoke(new Action(() => this.Visible = false));
+                            this.Visible = false;
                             ShowInTaskbar = false;
                             WindowState = FormWindowState.Minimized;
                             LBMensagem.Text = "";
                             LBMenu.Text = "";
                             ClasseLog.RegistraLogTEF.Log("TRANSACAO FINALIZADA", "NorleNix");
-                            this.Invoke(new Action(this.Hide));
+                            this.Hide();
                             FocoPDV();
                         }
                         else
@@ -293,13 +293,13 @@ namespace NorleNix
                             File.Move(ArqRetInt, Path.ChangeExtension(ArqRetInt, ".txt"));
 
                             Taskbar.Show();
-                            this.Invoke(new Action(() => this.Visible = false));
+                            this.Visible = false;
                             ShowInTaskbar = false;
                             WindowState = FormWindowState.Minimized;
                             LBMensagem.Text = "";
                             LBMenu.Text = "";
                             ClasseLog.RegistraLogTEF.Log("TRANSACAO FINALIZADA", "NorleNix");
-                            this.Invoke(new Action(this.Hide));
+                            this.Hide();
                             FocoPDV();
                         }
                     }
@@ -382,7 +382,7 @@ namespace NorleNix
                 }
             }
         }
-        public async void Exec_EntradaPOS()
+        public async Task Exec_EntradaPOS()
         {
             await PausaComTaskDelay(200);
             // TaskExec stays 1 while this method runs so TimerReq_Tick does not start another
@@ -452,7 +452,7 @@ namespace NorleNix
                                                 ClasseLog.RegistraLogTEF.Log("TRANSACAO DE VENDA", "NorleNix");
                                                 ClasseLog.RegistraLogTEF.Log(DadosTransac, "NorleNix");
                                                 Taskbar.Hide();
-                                                this.Invoke(new Action(() => this.Visible = true));
+                                                this.Visible = true;
                                                 ShowInTaskbar = false;
                                                 WindowState = FormWindowState.Normal;
                                                 TransacaoTEF(TipoTEF);
@@ -462,7 +462,7 @@ namespace NorleNix
                                                 ClasseLog.RegistraLogTEF.Log("TRANSACAO DE CANCELAMENTO", "NorleNix");
                                                 ClasseLog.RegistraLogTEF.Log(DadosTransac, "NorleNix");
                                                 Taskbar.Hide();
-                                                this.Invoke(new Action(() => this.Visible = true));
+                                                this.Visible = true;
                                                 ShowInTaskbar = false;
                                                 WindowState = FormWindowState.Normal;
                                                 TransacaoTEF(TipoTEF);
@@ -472,7 +472,7 @@ namespace NorleNix
                                                 ClasseLog.RegistraLogTEF.Log("TRANSACAO GERENCIAL", "NorleNix");
                                                 ClasseLog.RegistraLogTEF.Log(DadosTransac, "NorleNix");
                                                 Taskbar.Hide();
-                                                this.Invoke(new Action(() => this.Visible = true));
+                                                this.Visible = true;
                                                 ShowInTaskbar = false;
                                                 WindowState = FormWindowState.Normal;
                                                 TransacaoTEF(TipoTEF);
@@ -520,7 +520,7 @@ namespace NorleNix
                     // The timer is stopped while a pass runs and restarted 500 ms after it
                     // returns, so passes never overlap through the timer.
                     TimerReq.Stop();
-                    await Task.Run(new Action(Exec_EntradaPOS));
+                    await Exec_EntradaPOS();
                     await PausaComTaskDelay(500);
                     TimerReq.Start();
                 }

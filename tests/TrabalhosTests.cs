@@ -82,6 +82,10 @@ namespace NorleNix.Tests
         public void VendaSitefGravaCamposEComprovantes()
         {
             p.Inicia("4");
+            // The pass the timer starts, and the flow it runs, change the form only on its thread.
+            bool foraDaTela = false;
+            EventHandler mudou = (s, e) => foraDaTela |= ((Control)s).InvokeRequired;
+            NorleNix.MensagemOperador.TextChanged += mudou;
             Requisicao("venda.txt", "x|1|0|12,34|000123|" + Programa.Data + "|103000|OP1|[]");
             Programa.Espera(() => NorleNix.MenuOperador.Text.StartsWith("1:Cartao de Debito\n2:Cartao de Credito"));
             p.NaTela(() => NorleNix.ComandoOperador.Text = "2");
@@ -103,6 +107,8 @@ namespace NorleNix.Tests
             Assert.Contains("CREDITO MASTERCARD 3X", p.Resposta("Comprov_cli.txt"));
             Assert.Contains("CUPOM: 000123", p.Resposta("Comprov_est.txt"));
             Programa.Espera(() => !p.NaTela(() => p.Tela.Visible));
+            NorleNix.MensagemOperador.TextChanged -= mudou;
+            Assert.False(foraDaTela);
         }
 
         [Fact]
