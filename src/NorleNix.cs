@@ -409,7 +409,16 @@ namespace NorleNix
                         string arq = PastaEntrada + @"IntPos.dat";
                         if (!File.Exists(arq))
                         {
-                            File.Move(PastaEntrada + arqs.Name, arq);
+                            try
+                            {
+                                File.Move(PastaEntrada + arqs.Name, arq);
+                            }
+                            catch (IOException)
+                            {
+                                // The point-of-sale program is still writing the request: it is
+                                // taken on a later pass.
+                                continue;
+                            }
                             string name_arq = System.IO.Path.GetFileName(arq);
                             if (!string.IsNullOrEmpty(arq))
                             {
