@@ -330,22 +330,33 @@ namespace NorleNix
 
                     Taskbar.Show();
                     ClasseLog.RegistraLogTEF.Log("TRANSACAO FINALIZADA", "NorleNix");
-                    this.Invoke(new Action(this.Hide));
+                    this.Hide();
                     FocoPDV();
                 }
-                // The request folder is cleared only after the response exists. A failure before
-                // this point leaves IntPos.dat in place, and Exec_EntradaPOS takes no new request
-                // while it is there.
+                // The request is cleared only after the response exists, here or in the catch
+                // below. Exec_EntradaPOS takes no new request while IntPos.dat is there.
                 LimpaReq();
             }
             catch (Exception ex)
             {
                 ClasseLog.RegistraLogTEF.Log("FALHA AO INICIAR TRANSACAO TEF " + ex.Message.Replace("\r\n", " "), "NorleNix");
+                // The point-of-sale program still gets a failure response, the taskbar comes back
+                // and the request is cleared, so the next request is taken.
+                string ArqRetInt = GetDiretorios.getResp() + @"\IntPos.dat";
+                StreamWriter writerint = new StreamWriter(ArqRetInt);
+                writerint.WriteLine("000-000 = -1");
+                writerint.WriteLine("000-001 = FALHA AO INICIAR TRANSACAO TEF");
+                writerint.WriteLine("999-999 = 0");
+                writerint.Close();
+                File.Move(ArqRetInt, Path.ChangeExtension(ArqRetInt, ".txt"));
+                Taskbar.Show();
+                this.Hide();
+                LimpaReq();
             }
         }
         /// <summary>
-        /// Deletes every file in the request folder, not only .txt and .ini, including the
-        /// IntPos.dat being processed.
+        /// Deletes the IntPos.dat being processed. Requests that arrived meanwhile stay in the
+        /// folder and are taken on later passes.
         /// </summary>
         public void LimpaReq()
         {
@@ -353,7 +364,7 @@ namespace NorleNix
             if (Directory.Exists(dirPath))
             {
                 DirectoryInfo di = new DirectoryInfo(dirPath);
-                FileInfo[] arrs = di.GetFiles();
+                FileInfo[] arrs = di.GetFiles("IntPos.dat");
                 foreach (FileInfo fr in arrs)
                 {
                     if (File.Exists(dirPath + fr.Name))
@@ -447,7 +458,7 @@ namespace NorleNix
                                             // The line must have at least three pipe-separated
                                             // fields: field 1 is the transaction type and field 2
                                             // the transaction code. Fewer fields throw, and the
-                                            // catch below clears the request folder. For example
+                                            // catch below clears the request. For example
                                             // "x|1|101" is a sale with code 101.
                                             string[] DadosTransacSplit = DadosTransac.Split('|');
                                             string TipoTEF = DadosTransacSplit[1];

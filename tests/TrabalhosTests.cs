@@ -65,13 +65,12 @@ namespace NorleNix.Tests
         {
             p.Inicia("4");
             int inicio = p.Log().Length;
+            // A request that arrives while another runs waits for its turn.
             Requisicao("confirma.txt", "x|3|1|12,34|000201|" + Programa.Data + "|103000|OP1|[]");
-            Programa.Espera(() => p.Log().Substring(inicio).Contains("|RETORNO TRANSACAO TEF: 0 - RETORNO FINALIZACAO|") && Directory.GetFiles(p.Req).Length == 0);
-            Assert.Contains("|TRANSACAO DE CONFIRMACAO/ESTORNO|", p.Log().Substring(inicio));
-
-            inicio = p.Log().Length;
             Requisicao("desconhecido.ini", "x|9|1|12,34|000202|" + Programa.Data + "|103000|OP1|[]");
-            Programa.Espera(() => p.Log().Substring(inicio).Contains("|TRANSACAO NAO IDENTIFICADA|") && Directory.GetFiles(p.Req).Length == 0);
+            Programa.Espera(() => p.Log().Substring(inicio).Contains("|RETORNO TRANSACAO TEF: 0 - RETORNO FINALIZACAO|")
+                && p.Log().Substring(inicio).Contains("|TRANSACAO NAO IDENTIFICADA|") && Directory.GetFiles(p.Req).Length == 0);
+            Assert.Contains("|TRANSACAO DE CONFIRMACAO/ESTORNO|", p.Log().Substring(inicio));
 
             inicio = p.Log().Length;
             Requisicao("curto.txt", "x|1");
