@@ -1468,13 +1468,14 @@ namespace NorleNix
 
                             if (continuafluxo)
                             {
-                                // p_sc is logged in full after trimming, so any data entered by
-                                // the operator ends up in the flow log.
+                                // p_sc is logged in full after trimming, except the data typed
+                                // for a sensitive capture (command 05), which is masked.
+                                bool sigiloso = comando.ToString().Substring(0, 2) == "05";
                                 RegistraLogFluxo.Log("COMANDO ENVIADO: " + comando.ToString().Substring(0, 2)
                                         + "," + num_sc.ToString().Substring(0, 4) + ","
-                                        + p_sc.ToString().Substring(0, 10)
+                                        + (sigiloso ? "****" : p_sc.ToString().Substring(0, 10))
                                         + "," + tam_sc.ToString().Substring(0, 5)
-                                        + "," + p_sc.Replace("\0", string.Empty).ToString().Trim(), "NorleNix_Fluxo");
+                                        + "," + (sigiloso ? "****" : p_sc.Replace("\0", string.Empty).ToString().Trim()), "NorleNix_Fluxo");
 
                                 Auttar.continuaTransacaoCTF(Resultado, comando, num_sc, p_sc, tam_sc, aux);
 

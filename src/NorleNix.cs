@@ -559,7 +559,10 @@ namespace NorleNix
         /// </summary>
         private void TXTComandoOperador_KeyPress(object sender, KeyPressEventArgs e)
         {
-            ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + Convert.ToInt32(e.KeyChar).ToString(), "NorleNix");
+            // What is typed for a sensitive capture (Auttar command 05 or a masked prompt) is kept
+            // out of the log.
+            bool sigiloso = TXTDLL.Text == "05" || TXTComandoOperador.PasswordChar != '\0';
+            ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + (sigiloso ? "*" : Convert.ToInt32(e.KeyChar).ToString()), "NorleNix");
             if (Convert.ToInt32(e.KeyChar) == 13)
             {
                 TXTDados.Text.Trim();
@@ -569,7 +572,7 @@ namespace NorleNix
                 // The password mask is cleared after each entry, so the next prompt starts
                 // unmasked unless it is set again.
                 TXTComandoOperador.PasswordChar = '\0';
-                ClasseLog.RegistraLogTEF.Log("DIGITADO PELO OPERADOR " + TXTDados.Text, "NorleNix");
+                ClasseLog.RegistraLogTEF.Log("DIGITADO PELO OPERADOR " + (sigiloso ? new string('*', TXTDados.Text.Length) : TXTDados.Text), "NorleNix");
             }
             else if (Convert.ToInt32(e.KeyChar) == 32)
             {
@@ -617,7 +620,7 @@ namespace NorleNix
         /// </summary>
         private void NorleNix_KeyDown(object sender, KeyEventArgs e)
         {
-            ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + e.KeyValue.ToString(), "NorleNix");
+            ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + (TXTDLL.Text == "05" || TXTComandoOperador.PasswordChar != '\0' ? "*" : e.KeyValue.ToString()), "NorleNix");
             if (e.KeyValue.Equals(27))
             {
                 TXTComandoOperador.Focus();

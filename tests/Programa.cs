@@ -138,6 +138,8 @@ namespace NorleNix.Tests
         public string Log(string nome = "NorleNix")
         {
             string arquivo = Path.Combine(Pasta, "logs", nome + "_" + DateTime.Now.ToString("ddMMyyyy"));
+            if (!File.Exists(arquivo))
+                return "";
             using (FileStream fs = new FileStream(arquivo, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (StreamReader leitor = new StreamReader(fs))
                 return leitor.ReadToEnd();

@@ -114,6 +114,7 @@ namespace NorleNix.Tests
         public void VendaAuttarGravaTipoDoCartaoEComprovantes()
         {
             p.Inicia("5");
+            int inicio = p.Log().Length, inicioFluxo = p.Log("NorleNix_Fluxo").Length;
             Requisicao("venda.txt", "x|1|112|12,34|000123|" + Programa.Data + "|103000|OP1|[]|1");
             Programa.Espera(() => p.Texto(NorleNix.CampoDLL) == "04");
             p.Digita("1");
@@ -130,6 +131,9 @@ namespace NorleNix.Tests
             Assert.Contains("DOC 00000000000000000123", comprovante);
             Assert.Contains("TERMINAL 001230007001", comprovante);
             Assert.Contains("VALOR 12,34", p.Resposta("Comprov_est.txt"));
+            // The typed secret of command 05 stays out of both logs.
+            Assert.Contains("|COMANDO ENVIADO: 05,0000,****,00004,****|", p.Log("NorleNix_Fluxo").Substring(inicioFluxo));
+            Assert.Contains("|DIGITADO PELO OPERADOR ****|", p.Log().Substring(inicio));
         }
 
         [Fact]
