@@ -408,11 +408,11 @@ namespace NorleNix
                             if (!string.IsNullOrEmpty(NorleNix.DadosOperacao.Text))
                             {
                                 // After a supervisor prompt (commands 30 and 41), only the
-                                // expected code resumes the flow. Anything else keeps the password
-                                // mask on and shows an error.
+                                // supervisor code set in tef.xml (senha_supervisor) resumes the
+                                // flow. Anything else keeps the password mask on and shows an error.
                                 if (checksupervisor)
                                 {
-                                    if (NorleNix.DadosOperacao.Text == "101")
+                                    if (NorleNix.DadosOperacao.Text == XMLTEF.Ler("tef", "senha_supervisor"))
                                     {
                                         continuafluxo = true;
                                         checksupervisor = false;

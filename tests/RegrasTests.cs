@@ -83,20 +83,26 @@ namespace NorleNix.Tests
         public async Task CancelamentoPedeOCodigoDoSupervisorEOperadorEncerra()
         {
             p.Inicia("4");
+            p.ConfiguraTEF("4", "senha_supervisor", "2468");
             p.Pedido("x|2|200|12,34|000301|" + Programa.Data + "|103000|OP1|[]");
             Assert.Equal("|10000|Deve ser chamada a rotina de continuidade do processo.|", await Comandos.IniciaTransacaoTEF());
             Task<string> fluxo = Comandos.ContinuaTransacaoTEF();
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o codigo do supervisor");
             Assert.Equal('*', p.NaTela(() => NorleNix.ComandoOperador.PasswordChar));
 
-            p.Digita("999");
+            // Only the code set in tef.xml is taken, not the sample's.
+            int inicio = p.Log().Length;
+            p.Digita("101");
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Senha Supervisor Incorreta");
             await Task.Delay(500);
             Assert.Equal("Senha Supervisor Incorreta", NorleNix.MensagemOperador.Text);
 
-            p.Digita("101");
+            p.Digita("2468");
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o NSU da transacao original");
             Assert.Equal('\0', p.NaTela(() => NorleNix.ComandoOperador.PasswordChar));
+            Assert.Contains("|DIGITADO PELO OPERADOR ***|", p.Log().Substring(inicio));
+            Assert.Contains("|DIGITADO PELO OPERADOR ****|", p.Log().Substring(inicio));
+            Assert.DoesNotContain("2468", p.Log().Substring(inicio));
 
             p.NaTela(() => NorleNix.EncerraOperacao.Text = "1");
             Assert.Equal("|-2|Operação cancelada pelo operador.|", await fluxo);
