@@ -1432,7 +1432,7 @@ namespace NorleNix
                                     tam_sc = new StringBuilder(NorleNix.DadosOperacao.Text.Trim().Replace(".", "").Replace(",", "").Length.ToString().PadLeft(5, '0'), 5);
                                 }
                                 //RETORNA MENSAGEM 02
-                                else if (NorleNix.CampoDLL.Text.Equals("08") && NorleNix.EncerraOperacao.Text.Equals("1") || NorleNix.DadosOperacao.Text.Equals("1"))
+                                else if (NorleNix.CampoDLL.Text.Equals("08") && (NorleNix.EncerraOperacao.Text.Equals("1") || NorleNix.DadosOperacao.Text.Equals("1")))
                                 {
                                     comando = new StringBuilder("08", 2);
                                     num_sc = new StringBuilder("0000", 4);

@@ -224,6 +224,7 @@ namespace NorleNix
 
                             LBMensagem.Text = "";
                             LBMenu.Text = "";
+                            PictureQrcode.Image?.Dispose();
                             PictureQrcode.Image = null;
                             PictureQrcode.Visible = false;
                             LBMensagem.TextAlign = ContentAlignment.MiddleCenter;
@@ -279,6 +280,7 @@ namespace NorleNix
                             ClasseLog.RegistraLogTEF.Log("CODIGO DE RETORNO: " + CodRetorno, "NorleNix");
                             LBMensagem.Text = "";
                             LBMenu.Text = "";
+                            PictureQrcode.Image?.Dispose();
                             PictureQrcode.Image = null;
                             PictureQrcode.Visible = false;
                             LBMensagem.TextAlign = ContentAlignment.MiddleCenter;
