@@ -52,8 +52,8 @@ namespace NorleNix.Tests
 
             p.ConfiguraTEF("4", "cod_estab", "123456789");
             Reinicia();
-            Programa.Espera(() => NorleNix.MensagemOperador.Text == "2 - Código da loja inválido");
-            Assert.Contains("|ERRO TEF: 2 - Código da loja inválido|", p.Log());
+            // The label is set before the error is logged.
+            Programa.Espera(() => NorleNix.MensagemOperador.Text == "2 - Código da loja inválido" && p.Log().Contains("|ERRO TEF: 2 - Código da loja inválido|"));
 
             p.ConfiguraTEF("5", "porta", "x");
             Reinicia();
