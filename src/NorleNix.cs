@@ -555,15 +555,22 @@ namespace NorleNix
             }
         }
         /// <summary>
+        /// True while a sensitive capture is pending (Auttar command 05 or a masked prompt): what
+        /// is typed then is kept out of the log.
+        /// </summary>
+        private bool CapturaSigilosa
+        {
+            get { return TXTDLL.Text == "05" || TXTComandoOperador.PasswordChar != '\0'; }
+        }
+        /// <summary>
         /// Enter moves the typed text into TXTDados. Space sets TXTRetornaTransacao to "1". Esc,
         /// after a yes/no prompt, sets TXTEncerraTransac to "1". The text boxes hold these values
         /// for code that reads them.
         /// </summary>
         private void TXTComandoOperador_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // What is typed for a sensitive capture (Auttar command 05 or a masked prompt) is kept
-            // out of the log.
-            bool sigiloso = TXTDLL.Text == "05" || TXTComandoOperador.PasswordChar != '\0';
+            // Read before Enter clears the password mask.
+            bool sigiloso = CapturaSigilosa;
             ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + (sigiloso ? "*" : Convert.ToInt32(e.KeyChar).ToString()), "NorleNix");
             if (Convert.ToInt32(e.KeyChar) == 13)
             {
@@ -622,7 +629,7 @@ namespace NorleNix
         /// </summary>
         private void NorleNix_KeyDown(object sender, KeyEventArgs e)
         {
-            ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + (TXTDLL.Text == "05" || TXTComandoOperador.PasswordChar != '\0' ? "*" : e.KeyValue.ToString()), "NorleNix");
+            ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + (CapturaSigilosa ? "*" : e.KeyValue.ToString()), "NorleNix");
             if (e.KeyValue.Equals(27))
             {
                 TXTComandoOperador.Focus();
