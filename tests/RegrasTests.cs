@@ -86,7 +86,7 @@ namespace NorleNix.Tests
             p.ConfiguraTEF("4", "senha_supervisor", "2468");
             p.Pedido("x|2|200|12,34|000301|" + Programa.Data + "|103000|OP1|[]");
             Assert.Equal("|10000|Deve ser chamada a rotina de continuidade do processo.|", await Comandos.IniciaTransacaoTEF());
-            Task<string> fluxo = Comandos.ContinuaTransacaoTEF();
+            Task<string> fluxo = p.NaTela(() => Comandos.ContinuaTransacaoTEF());
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o codigo do supervisor");
             Assert.Equal('*', p.NaTela(() => NorleNix.ComandoOperador.PasswordChar));
 
@@ -116,7 +116,7 @@ namespace NorleNix.Tests
             p.Pedido("x|1|3|12,34|000302|" + Programa.Data + "|103000|OP1|[]");
             Assert.StartsWith("|10000|", await Comandos.IniciaTransacaoTEF());
             int inicio = p.Log("NorleNix_Fluxo").Length;
-            Task<string> fluxo = Comandos.ContinuaTransacaoTEF();
+            Task<string> fluxo = p.NaTela(() => Comandos.ContinuaTransacaoTEF());
             Programa.Espera(() => NorleNix.MensagemOperador.Text == "Forneca o numero de parcelas");
             p.Digita("2");
 
