@@ -10,8 +10,6 @@ namespace NorleNix {
         /// new file starts each day, for example NorleNix_05032024.
         /// </summary>
         public class RegistraLogTEF {
-            private static string caminhoExe = string.Empty;
-
             /// <summary>
             /// Returns true on success and otherwise rethrows, so it never returns false. Any
             /// failure in logging reaches the caller.
@@ -23,8 +21,7 @@ namespace NorleNix {
 
                     strNomeArquivo = strNomeArquivo + "_" + System.DateTime.Now.ToString("ddMMyyyy");
 
-                    caminhoExe = caminhoLog;
-                    string logFile = Path.Combine(caminhoExe, strNomeArquivo);
+                    string logFile = Path.Combine(caminhoLog, strNomeArquivo);
 
                     // File.AppendText also creates a missing file, so this step only makes sure
                     // the file exists first.
@@ -78,8 +75,6 @@ namespace NorleNix {
         /// uses its own daily file.
         /// </summary>
         public class RegistraLogFluxo {
-            private static string caminhoExe = string.Empty;
-
             public static bool Log(string strMensagem, string strNomeArquivo = "NorleNix_Fluxo") {
 
                 try {
@@ -87,8 +82,7 @@ namespace NorleNix {
 
                     strNomeArquivo = strNomeArquivo + "_" + System.DateTime.Now.ToString("ddMMyyyy");
 
-                    caminhoExe = caminhoLog;
-                    string logFile = Path.Combine(caminhoExe, strNomeArquivo);
+                    string logFile = Path.Combine(caminhoLog, strNomeArquivo);
 
                     if (!File.Exists(logFile)) {
                         FileStream fs = File.Create(logFile);

@@ -52,7 +52,6 @@ namespace NorleNix
                 switch (tipoTEF)
                 {
                     case "4":
-                        String IPSiTef = IpServidorTEF;
                         // The Sitef store id is left-padded to 8 digits. For example, "123"
                         // becomes "00000123".
                         String IdLoja = Estabelecimento.PadLeft(8, '0');
@@ -65,7 +64,7 @@ namespace NorleNix
                         String ParametrosAdicionais = "[ParmsClient=1=" + CNPJLoja + ";2=00000000000000]";
 
                         //Chama a Dll de interface com o SiTef
-                        iRetorno = Sitef.ConfiguraIntSiTefInterativoEx(IPSiTef, IdLoja, IdTerminal, Reservado, ParametrosAdicionais);
+                        iRetorno = Sitef.ConfiguraIntSiTefInterativoEx(IpServidorTEF, IdLoja, IdTerminal, Reservado, ParametrosAdicionais);
                         // Gives the client a short pause before its return code is translated.
                         await Task.Delay(300);
 
@@ -188,15 +187,9 @@ namespace NorleNix
                                 // The function code must be numeric. Otherwise Convert.ToInt32
                                 // throws and the request fails.
                                 Int32 Funcao = Convert.ToInt32(FuncaoTEF);
-                                String Valor = ValorTEF;
-                                String CupomFiscal = CupomTEF;
-                                String DataFiscal = DataTEF;
-                                String HoraFiscal = HoraTEF;
-                                String Operador = OperadorTEF;
-                                String ParamAdic = ParamAdicTEF;
 
                                 //Chama a Dll de interface com o SiTef
-                                iRetorno = Sitef.IniciaFuncaoSiTefInterativo(Funcao, Valor, CupomFiscal, DataFiscal, HoraFiscal, Operador, ParamAdic);
+                                iRetorno = Sitef.IniciaFuncaoSiTefInterativo(Funcao, ValorTEF, CupomTEF, DataTEF, HoraTEF, OperadorTEF, ParamAdicTEF);
                                 await Task.Delay(300);
 
                                 sMensagem = MsgRetorno.Sitef.RetornosIniciaTransacaoTEF(iRetorno);
@@ -204,23 +197,17 @@ namespace NorleNix
                             else if (TipoTEF == "3")
                             {
                                 string FuncaoTEF = DadosTransacSplit[2];
-                                string ValorTEF = DadosTransacSplit[3];
                                 string CupomTEF = DadosTransacSplit[4];
                                 string DataTEF = DadosTransacSplit[5];
                                 string HoraTEF = DadosTransacSplit[6];
-                                string OperadorTEF = DadosTransacSplit[7];
                                 string ParamAdicTEF = DadosTransacSplit[8];
 
                                 // For type 3, field [2] is not a function but the confirmation
                                 // flag given to the finishing call. It must fit in an Int16.
                                 Int16 Confirma = Convert.ToInt16(FuncaoTEF);
-                                String CupomFiscal = CupomTEF;
-                                String DataFiscal = DataTEF;
-                                String HoraFiscal = HoraTEF;
-                                String ParamAdic = ParamAdicTEF;
 
                                 //Chama a Dll de interface com o SiTef
-                                iRetorno = Sitef.FinalizaFuncaoSiTefInterativo(Confirma, CupomFiscal, DataFiscal, HoraFiscal, ParamAdic);
+                                iRetorno = Sitef.FinalizaFuncaoSiTefInterativo(Confirma, CupomTEF, DataTEF, HoraTEF, ParamAdicTEF);
                                 await Task.Delay(300);
 
                                 // The Sitef finish call returns no translated message, so a fixed
@@ -252,40 +239,29 @@ namespace NorleNix
                                 string ValorTEF = DadosTransacSplit[3];
                                 string CupomTEF = DadosTransacSplit[4];
                                 string DataTEF = DadosTransacSplit[5];
-                                string HoraTEF = DadosTransacSplit[6];
-                                string OperadorTEF = DadosTransacSplit[7];
-                                string ParamAdicTEF = DadosTransacSplit[8];
                                 // Auttar requests need the tenth field. A Sitef-style line with
                                 // only nine fields throws here.
                                 string NumTransTEF = DadosTransacSplit[9];
 
-                                String Funcao = FuncaoTEF;
-                                String Valor = ValorTEF;
-                                String CupomFiscal = CupomTEF;
-                                String DataFiscal = DataTEF;
-                                String HoraFiscal = HoraTEF;
-                                String Operador = OperadorTEF;
-                                String ParamAdic = ParamAdicTEF;
-
                                 StringBuilder Resultado = new StringBuilder(2);
                                 // The Auttar operation code is passed as text with a width of 3.
-                                StringBuilder operacao = new StringBuilder(Funcao, 3);
+                                StringBuilder operacao = new StringBuilder(FuncaoTEF, 3);
                                 // Decimal and thousands separators are removed and the result is
                                 // left-padded to 12 digits, so the amount is given in cents. For
                                 // example, "1.234,50" becomes "123450", which becomes
                                 // "000000123450". An amount written without cents, such as "12",
                                 // is read as 12 cents.
-                                StringBuilder valor = new StringBuilder(Valor.Replace(".", "").Replace(",", "").PadLeft(12, '0'), 12);
+                                StringBuilder valor = new StringBuilder(ValorTEF.Replace(".", "").Replace(",", "").PadLeft(12, '0'), 12);
                                 // The receipt number is left-padded with zeros to 20 characters.
-                                StringBuilder num_doc = new StringBuilder(CupomFiscal.PadLeft(20, '0'), 20);
+                                StringBuilder num_doc = new StringBuilder(CupomTEF.PadLeft(20, '0'), 20);
                                 // The date is passed exactly as received, with a width of 8.
-                                StringBuilder data_cli = new StringBuilder(DataFiscal, 8);
+                                StringBuilder data_cli = new StringBuilder(DataTEF, 8);
                                 // The transaction number is left-padded to 2 digits. For example,
                                 // "3" becomes "03".
                                 StringBuilder num_trans = new StringBuilder(NumTransTEF.PadLeft(2, '0'), 2);
 
                                 //Chama a Dll de interface com o GP
-                                if (Funcao.Equals("420") || Funcao.Equals("422") || Funcao.Equals("128"))
+                                if (FuncaoTEF.Equals("420") || FuncaoTEF.Equals("422") || FuncaoTEF.Equals("128"))
                                 {
                                     //COMANDO ALTERNATIVO PARA INCLUIR COMANDOS ADICIONAIS, AQUI PASSA A OPÇÃO DA AUTOMAÇÃO PRESTADORA OU DA ADQUIRENTE
                                     StringBuilder dados = new StringBuilder("[7391=1;]");
@@ -304,28 +280,19 @@ namespace NorleNix
                             else if (TipoTEF == "3")
                             {
                                 string FuncaoTEF = DadosTransacSplit[2];
-                                string ValorTEF = DadosTransacSplit[3];
-                                string CupomTEF = DadosTransacSplit[4];
                                 string DataTEF = DadosTransacSplit[5];
-                                string HoraTEF = DadosTransacSplit[6];
-                                string OperadorTEF = DadosTransacSplit[7];
-                                string ParamAdicTEF = DadosTransacSplit[8];
                                 string NumTransTEF = DadosTransacSplit[9];
 
                                 // This parse is not used by the Auttar call below, but a
                                 // non-numeric flag still throws here, before the call is made.
                                 Int16 Confirma = Convert.ToInt16(FuncaoTEF);
-                                String CupomFiscal = CupomTEF;
-                                String DataFiscal = DataTEF;
-                                String HoraFiscal = HoraTEF;
-                                String ParamAdic = ParamAdicTEF;
 
                                 StringBuilder Resultado = new StringBuilder(2);
                                 // The confirmation flag is the first character of field [2] and is
                                 // passed as text.
                                 StringBuilder confirmar = new StringBuilder(FuncaoTEF, 1);
                                 StringBuilder num_trans = new StringBuilder(NumTransTEF.PadLeft(2, '0'), 2);
-                                StringBuilder data_cli = new StringBuilder(DataFiscal, 8);
+                                StringBuilder data_cli = new StringBuilder(DataTEF, 8);
                                 //Chama a Dll de interface com o GP
                                 Auttar.finalizaTransacaoCTF(Resultado, confirmar, num_trans, data_cli);
                                 await Task.Delay(300);
@@ -449,7 +416,6 @@ namespace NorleNix
                                 // The operator asked to cancel. Continua -1 is sent with the next
                                 // call.
                                 continuafluxo = true;
-                                String respostaSitef = NorleNix.EncerraOperacao.Text.Trim();
                                 NorleNix.EncerraOperacao.Text = "";
                                 Continua = -1;
                             }
@@ -459,7 +425,6 @@ namespace NorleNix
                                 // The operator asked to go back. Continua 1 is sent with the next
                                 // call.
                                 continuafluxo = true;
-                                String respostaSitef = NorleNix.RetornaOperacao.Text.Trim();
                                 NorleNix.RetornaOperacao.Text = "";
                                 Continua = 1;
                             }
@@ -1080,7 +1045,7 @@ namespace NorleNix
                                             NorleNix.MenuOperador.Text = "";
                                             // The input length is limited to the maximum the
                                             // client gave for this field.
-                                            NorleNix.ComandoOperador.MaxLength = (Int32)TamMaximo;
+                                            NorleNix.ComandoOperador.MaxLength = TamMaximo;
                                             respostaSitef = "";
                                             if (!string.IsNullOrEmpty(mensagem))
                                             {

@@ -42,7 +42,6 @@ namespace NorleNix
         /// </summary>
         public void FocoPDV()
         {
-            Rectangle positionForm = Screen.PrimaryScreen.Bounds;
             SetCursorPos(512, 384);
             Thread.Sleep(500);
             mouse_event(MOUSEEVENTF_LEFTDOWN, 0, 0, 0, 0);
@@ -432,7 +431,6 @@ namespace NorleNix
                                 // taken on a later pass.
                                 continue;
                             }
-                            string name_arq = System.IO.Path.GetFileName(arq);
                             if (!string.IsNullOrEmpty(arq))
                             {
                                 if (File.Exists(arq))
@@ -441,12 +439,11 @@ namespace NorleNix
                                     {
                                         TXTComandoOperador.PasswordChar = '\0';
                                         ClasseLog.RegistraLogTEF.Log("TRANSACAO INICIADA", "NorleNix");
-                                        string ArqTransac = arq;
                                         string DadosTransac = "";
-                                        if (File.Exists(ArqTransac))
+                                        if (File.Exists(arq))
                                         {
                                             string line;
-                                            StreamReader file = new StreamReader(ArqTransac);
+                                            StreamReader file = new StreamReader(arq);
                                             // Only the last line of the request is kept; earlier
                                             // lines are read and discarded.
                                             while ((line = file.ReadLine()) != null)
