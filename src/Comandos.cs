@@ -85,7 +85,7 @@ namespace NorleNix
                         // The application name field is exactly 20 characters wide and is
                         // right-padded with spaces.
                         StringBuilder nome_ac = new StringBuilder("CalsarexPDV".PadRight(20, ' '), 20);
-                        StringBuilder num_sitef = new StringBuilder("01", 2);
+                        StringBuilder num_sites = new StringBuilder("01", 2);
                         // The server entry is the IP right-padded to 15 characters, the port
                         // left-padded to 5 digits and "TCP " (24 characters in all). For example,
                         // port "443" becomes "00443". An IP longer than 15 characters shifts every
@@ -98,7 +98,7 @@ namespace NorleNix
                         // it was read.
                         StringBuilder param_adic = new StringBuilder("[" + transacoesAdicionaisHabilitadas + "]");
                         //Chama a Dll de interface com o GP
-                        Auttar.iniciaClientCTF(Resultado, Terminal_Auttar, VersaoAutomacao, nome_ac, num_sitef, ipsServidores, criptografia, log, interativo, param_adic);
+                        Auttar.iniciaClientCTF(Resultado, Terminal_Auttar, VersaoAutomacao, nome_ac, num_sites, ipsServidores, criptografia, log, interativo, param_adic);
                         await Task.Delay(300);
 
                         // Only the first two characters the client writes into Resultado are read
