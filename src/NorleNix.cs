@@ -571,7 +571,6 @@ namespace NorleNix
             ClasseLog.RegistraLogTEF.Log("ASCII TECLA PRESSIONADA: " + (sigiloso ? "*" : Convert.ToInt32(e.KeyChar).ToString()), "NorleNix");
             if (Convert.ToInt32(e.KeyChar) == 13)
             {
-                TXTDados.Text.Trim();
                 TXTDados.Text = "";
                 TXTDados.Text = TXTComandoOperador.Text.Trim();
                 TXTComandoOperador.Text = "";
@@ -582,9 +581,7 @@ namespace NorleNix
             }
             else if (Convert.ToInt32(e.KeyChar) == 32)
             {
-                TXTComandoOperador.Text.Trim();
                 TXTComandoOperador.Text = "";
-                TXTRetornaTransacao.Text.Trim();
                 TXTRetornaTransacao.Text = "";
                 TXTRetornaTransacao.Text = "1";
                 ClasseLog.RegistraLogTEF.Log("RETORNADO PELO OPERADOR", "NorleNix");
@@ -593,7 +590,6 @@ namespace NorleNix
             {
                 if (MessageBox.Show("Deseja encerrar operação ?", "NorleNix", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    TXTEncerraTransac.Text.Trim();
                     TXTEncerraTransac.Text = "";
                     TXTEncerraTransac.Text = "1";
                     ClasseLog.RegistraLogTEF.Log("FINALIZADO PELO OPERADOR", "NorleNix");
